@@ -16,7 +16,7 @@ namespace JalriVia.PlataformaIDI.Infrastructure.Service.Builders.RequestMessage
         private IList<IRequestAuthBuilder> _authBuilders;
         private HttpMethod _method;
         private string _uri; 
-        private object _contenValue;
+        private object _contentValue;
         public HttpRequestBuilder()
         {
             _authBuilders = new List<IRequestAuthBuilder>();
@@ -24,7 +24,7 @@ namespace JalriVia.PlataformaIDI.Infrastructure.Service.Builders.RequestMessage
         
         public IHttpRequestBuilder UseContentValue(object value)
         {
-            _contenValue = value;
+            _contentValue = value;
             return this;
         }
 
@@ -68,9 +68,9 @@ namespace JalriVia.PlataformaIDI.Infrastructure.Service.Builders.RequestMessage
 
             // A null value means no body at all; any other value, even an empty object, is
             // serialized to UTF-8 JSON.
-            if (_contenValue != null)
+            if (_contentValue != null)
             {
-                httpRequestMessage.Content = new StringContent(JsonSerializer.Serialize(_contenValue),Encoding.UTF8,
+                httpRequestMessage.Content = new StringContent(JsonSerializer.Serialize(_contentValue),Encoding.UTF8,
                     "application/json");
             }
             
