@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
@@ -22,7 +23,7 @@ namespace JalriVia.PlataformaIDI.Infrastructure.Service
 
 	        try
 	        {
-		        if ((int) response.StatusCode == 401) return default;
+		        if (response.StatusCode == HttpStatusCode.Unauthorized) return default;
 
 		        if (!response.IsSuccessStatusCode)
 		        {
@@ -59,7 +60,7 @@ namespace JalriVia.PlataformaIDI.Infrastructure.Service
 
 	        try
 	        {
-		        if ((int) response.StatusCode == 401) throw new Exception("Unauthorized") ;
+		        if (response.StatusCode == HttpStatusCode.Unauthorized) throw new Exception("Unauthorized") ;
 
 		        if (!response.IsSuccessStatusCode)
 		        {

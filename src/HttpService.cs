@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
@@ -70,7 +71,7 @@ namespace JalriVia.PlataformaIDI.Infrastructure.Service
             {
                 // Both 401 and 400 come back as default(T), so a bad request cannot be told apart
                 // from an empty result.
-                if ((int) response.StatusCode == 401 || (int) response.StatusCode == 400) return default;
+                if (response.StatusCode == HttpStatusCode.Unauthorized || response.StatusCode == HttpStatusCode.BadRequest) return default;
 
                 if (!response.IsSuccessStatusCode)
                 {
