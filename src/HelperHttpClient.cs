@@ -89,8 +89,7 @@ namespace JalriVia.PlataformaIDI.Infrastructure.Service
 	        }
 	        else
 	        {
-		        var parsedResponse = await response.Content.ReadFromJsonAsync<T>();
-		        return parsedResponse;
+		        return await response.Content.ReadFromJsonAsync<T>();
 	        }
         }
     }
